@@ -104,9 +104,10 @@ public class AnimManager : MonoBehaviour {
 			}
 		}
 		
-		// Set before standing starts so touches and the idle restart in Update can take over from
-		// here on.
+		// Set before standing starts so touches can take over from here on; isStanding is set at
+		// once, as Update does, so Update does not start a second stand cycle.
 		canBeTouched = true;
+		isStanding = true;
 		
 		yield return StartCoroutine("Play", AnimType.STAND);
 		
