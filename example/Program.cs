@@ -4,11 +4,12 @@ using UnityEngine;
 
 BookManager page = ExamplePage.Build(2);
 AnimManager fox = page.animatedObjects[0];
-AudioSource sound = fox.GetComponent<FxController>().getAudioSource();
+FxController fx = fox.GetComponent<FxController>();
+AudioSource sound = fx.getAudioSource();
 Host.Run(6);
 fox.setNewTouch(TouchType.TAP);
 Host.Run(2);
-fox.GetComponent<FxController>().playMobSound("yawn", false);
+fx.playMobSound("yawn", false);
 page.setVoiceOn(false);
 fox.gameObject.SendMessage("stopSounds");
 Host.Run(0.5f);
