@@ -151,11 +151,12 @@ public class PageTests {
 	public void SoundFadesThenMutesAndReferenceSoundStopsForAnother()
 	{
 		AnimManager fox = ExamplePage.Build(2).animatedObjects[0];
-		AudioSource sound = fox.GetComponent<FxController>().getAudioSource();
+		FxController fx = fox.GetComponent<FxController>();
+		AudioSource sound = fx.getAudioSource();
 		fox.gameObject.SendMessage("playReferenceSound");
 		fox.gameObject.SendMessage("playReferenceSound");
 		Assert.Single(Times("fox: sound purr"));
-		fox.GetComponent<FxController>().playMobSound("yawn", false);
+		fx.playMobSound("yawn", false);
 		Assert.False(fox.audio.isPlaying);
 
 		fox.gameObject.SendMessage("stopSounds");
